@@ -196,9 +196,7 @@ namespace MediaPortal.GUI.TEMPer
             if (strTempFormat == "F")
 			{
 				labTEMPer.Label = TempF.ToString(m_TempFormat);
-				// Fahrenheit scale tops out at 104, so 104 < value <= 105 gives a height below the
-				// 5-pixel margin.
-				if (TempF <= 105 && TempF >= 50)
+				if (TempF <= 104 && TempF >= 50)
 				{
 				    height = scaleY * imgLineRefF.TextureHeight*(104 - TempF) + 5*scaleY;
 				    imgLineF.Height = Convert.ToInt32(height);
