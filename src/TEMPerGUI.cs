@@ -116,7 +116,6 @@ namespace MediaPortal.GUI.TEMPer
 
         public override void OnAction(Action action)
         {
-            var dummy = action.wID;
             base.OnAction(action);
         }
 
