@@ -131,7 +131,7 @@ namespace MediaPortal.GUI.TEMPer
 		{
             // Ratio of drawn height to texture height; it converts texture pixels of the reference
             // lines into screen pixels for the bar.
-            scaleY = (float)imgThermo.Height / (float)imgThermo.TextureHeight;
+            scaleY = (float)imgThermo.Height / imgThermo.TextureHeight;
             ComPorts = TEMPerInterface.FindDevices();
             // With no device, Devices stays null and no marker or line is set; OnPageLoad then
             // shows the error text instead of drawing.
