@@ -10,8 +10,7 @@ using Action = MediaPortal.GUI.Library.Action;
 namespace MediaPortal.GUI.TEMPer
 {
 	/// <summary>
-	/// MediaPortal plugin window; the same id is returned by GetWindowId and GetID, so both must be
-	/// changed together.
+	/// MediaPortal plugin window; GetID returns the id that GetWindowId gives.
 	/// </summary>
 	public class TEMPerGUI : GUIWindow, ISetupForm
 	{
@@ -105,7 +104,7 @@ namespace MediaPortal.GUI.TEMPer
         #region Overrides
 		public override int GetID
 		{
-			get { return 6581;}
+			get { return GetWindowId(); }
 			set {}
 		}
 
